@@ -68,7 +68,10 @@ public class CryptUtil {
       using (ICryptoTransform xfrm = encryptor.CreateDecryptor(key, vector)) {
         using (MemoryStream outputStream = new MemoryStream(src)) {
           using (CryptoStream cryptStream = new CryptoStream(outputStream, xfrm, CryptoStreamMode.Read)) {
-            cryptStream.Read(dst, 0, dst.Length);
+            int total = 0, read;
+            while ((read = cryptStream.Read(dst, total, dst.Length - total)) > 0) {
+              total += read;
+            }
           }
         }
       }

@@ -225,3 +225,56 @@ public class EventCommandTimerWait : IEventCommand
 		return false;
 	}
 }
+
+/**
+ * イベント実行
+ */
+public class EventManager : MonoBehaviour
+{
+	public delegate void Completed ();
+
+	public EventContext context = new EventContext ();
+	public Completed OnCompleted;
+
+	private List<IEventCommand> _commands;
+	private int _index;
+	private bool _initialized;
+
+	/// <summary>
+	/// Starts at once, so an event whose commands all end at once completes inside this call.
+	/// </summary>
+	public void Exec (EventBase ev)
+	{
+		_commands = ev.commandList;
+		_index = 0;
+		_initialized = false;
+		Step ();
+	}
+
+	void Update ()
+	{
+		if (_commands != null) {
+			Step ();
+		}
+	}
+
+	private void Step ()
+	{
+		while (_index < _commands.Count) {
+			IEventCommand command = _commands [_index];
+			if (!_initialized) {
+				command.Init (context);
+				_initialized = true;
+			}
+			if (!command.Exec (context)) {
+				return;
+			}
+			_index++;
+			_initialized = false;
+		}
+		_commands = null;
+		if (OnCompleted != null) {
+			OnCompleted ();
+		}
+	}
+}

@@ -206,11 +206,8 @@ public class MessageGenerator {
         return text4;
     }
 
-    /// <summary>
-    /// Reuses the gold word list, so any placeholders in it stay unreplaced.
-    /// </summary>
     public string MakeGoldPrimeNumberNGMessage() {
-        List<string> wordList = _wordList.GetGoldWord(0);
+        List<string> wordList = _wordList.FailGoldWord(0);
 
         int index = Random.Range(0, wordList.Count);
         return wordList[index];
