@@ -32,14 +32,20 @@ namespace UnityHost
 
         public static void Register(string sceneName, Action build) => _builders[sceneName] = build;
 
-        /// <summary>Drops every object, kept ones too, and builds the scene.</summary>
-        public static void Start(string sceneName)
+        /// <summary>Drops every object, kept ones too, and builds the scene; false for an unknown one.</summary>
+        public static bool Start(string sceneName)
         {
+            if (!_builders.ContainsKey(sceneName))
+            {
+                Debug.LogError($"Scene '{sceneName}' is not registered");
+                return false;
+            }
             foreach (GameObject go in _scene.Concat(_kept).ToArray()) Destroy(go);
             _kept.Clear();
             QuitRequested = false;
             _pendingScene = null;
             Load(sceneName);
+            return true;
         }
 
         /// <summary>Runs one frame; true when it ended by loading a scene.</summary>
