@@ -239,6 +239,7 @@ public class EventManager : MonoBehaviour
 	private List<IEventCommand> _commands;
 	private int _index;
 	private bool _initialized;
+	private bool _waited;
 
 	/// <summary>
 	/// Starts at once, so an event whose commands all end at once completes inside this call.
@@ -265,12 +266,19 @@ public class EventManager : MonoBehaviour
 			if (!_initialized) {
 				command.Init (context);
 				_initialized = true;
+				_waited = false;
 			}
 			if (!command.Exec (context)) {
+				_waited = true;
 				return;
 			}
 			_index++;
 			_initialized = false;
+			// A command that waited ends this frame's step, so the tap that ended it does not end the
+			// next one too; commands that end at once run on in the same step.
+			if (_waited && _index < _commands.Count) {
+				return;
+			}
 		}
 		_commands = null;
 		if (OnCompleted != null) {

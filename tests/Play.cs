@@ -24,11 +24,11 @@ public static class Play
     public static GameCommon Common => GameObject.Find("GameCommon").GetComponent<GameCommon>();
     public static PlayerData Data => Common.playerData;
 
-    /// <summary>Types the commands and returns the screen dump after the last.</summary>
+    /// <summary>Types the commands and returns the screen dump after the last, lines of a text joined.</summary>
     public static string Do(params string[] commands)
     {
         foreach (string command in commands) Assert.True(Program.Execute(command));
-        return Engine.Dump();
+        return Engine.Dump().Replace("\\n", "");
     }
 
     public static string Load(string scene)
@@ -36,6 +36,6 @@ public static class Play
         SceneManager.LoadScene(scene);
         Engine.Settle();
         Assert.Equal(scene, Engine.Scene);
-        return Engine.Dump();
+        return Engine.Dump().Replace("\\n", "");
     }
 }
