@@ -10,7 +10,7 @@ public class PlayerDataTests
 {
     private static string TempFile() => Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".bytes");
 
-    private static CharacterLovePointObj Love(PlayerData data, int girl)
+    internal static CharacterLovePointObj Love(PlayerData data, int girl)
     {
         var save = (SaveData)typeof(PlayerData).GetField("_saveData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(data);
         return save.characterLovePointList[girl];
