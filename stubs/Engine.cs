@@ -210,15 +210,22 @@ namespace UnityHost
 
         private static bool Alive(Behaviour b) => !b._destroyed && b._awoken && b.enabled && b._go.activeInHierarchy;
 
+        private static readonly Dictionary<(Type, string), MethodInfo> _receivers = new Dictionary<(Type, string), MethodInfo>();
+
+        /// <summary>A lifecycle or message method of that name with at most one parameter, private and inherited ones included.</summary>
+        private static MethodInfo Receiver(Type type, string name)
+        {
+            if (_receivers.TryGetValue((type, name), out MethodInfo found)) return found;
+            MethodInfo m = null;
+            for (Type t = type; m == null && t != typeof(Component); t = t.BaseType)
+                m = t.GetMethods(AnyInstance | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
+            return _receivers[(type, name)] = m;
+        }
+
         private static void Call(Behaviour b, string name)
         {
-            for (Type t = b.GetType(); t != typeof(Component); t = t.BaseType)
-            {
-                MethodInfo m = t.GetMethod(name, AnyInstance | BindingFlags.DeclaredOnly, Type.EmptyTypes);
-                if (m == null) continue;
-                Invoke(b, m, null);
-                return;
-            }
+            MethodInfo m = Receiver(b.GetType(), name);
+            if (m != null && m.GetParameters().Length == 0) Invoke(b, m, null);
         }
 
         private static void Invoke(object target, MethodInfo m, object arg)
@@ -244,13 +251,12 @@ namespace UnityHost
         internal static void Send(GameObject go, string method, object value)
         {
             foreach (Behaviour b in go._components.OfType<MonoBehaviour>().ToArray())
-                for (Type t = b.GetType(); t != typeof(Component); t = t.BaseType)
-                {
-                    MethodInfo m = t.GetMethod(method, AnyInstance | BindingFlags.DeclaredOnly);
-                    if (m == null || m.GetParameters().Length > 1) continue;
-                    Invoke(b, m, value);
-                    return;
-                }
+            {
+                MethodInfo m = Receiver(b.GetType(), method);
+                if (m == null) continue;
+                Invoke(b, m, value);
+                return;
+            }
             Debug.LogError($"SendMessage {method} has no receiver!");
         }
 
