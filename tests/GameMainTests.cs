@@ -45,7 +45,7 @@ public class GameMainTests
         var saved = new PlayerData(Path.Combine(DataPath, "save.bytes"));
         Assert.Equal((answered + 1, answered), (PlayerDataTests.Love(saved, 0).questionCount, PlayerDataTests.Love(saved, 0).correctCount));
         Assert.True(saved.IsBronze(primes[0]));
-        Assert.Equal(1, saved.GetQuestionCount(primes[0]));
+        Assert.Equal(missed == primes[0] ? 2 : 1, saved.GetQuestionCount(primes[0]));   // the missed number may be the same prime
         Assert.Equal(primes, Data.GetLastGamePrimeNumbers());
     }
 
