@@ -54,8 +54,7 @@ public class PlayerDataTests
         data.AddPlayCount(0);
         data.Save();
         byte[] bytes = File.ReadAllBytes(path);
-        bytes[bytes.Length - 1] ^= 0xff;
-        File.WriteAllBytes(path, bytes);
+        File.WriteAllBytes(path, bytes[..^1]);
         var damaged = new PlayerData(path);
         Assert.Equal(0, damaged.GetTotalPlayCount());
         Assert.Equal(1, damaged.GetFindCharacterNum());
