@@ -156,6 +156,8 @@ public class GameResultController : MonoBehaviour {
             _girlController.messageController.Enable( true );
             _girlController.messageController.SetMessage( msg );
 
+            _time = 0;
+
             fsm.SendEvent( "GOTO_NEXT" );
         }
     }

@@ -237,13 +237,18 @@ public class GameTitleController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only the index is reset; the companions already created in the scene stay until it reloads.
+    /// The view goes back to the first companion, the only one unlocked now, and both buttons hide;
+    /// the companions already created in the scene stay until it reloads.
     /// </summary>
     public void OnResetSaveData() {
         gameCommon.playerData.Reset();
         gameCommon.playerData.Save();
 
         _charId = 0;
+        _girlsBasePosition = 0;
+        OnMove(0);
+        _rightButton.SetActive(false);
+        _leftButton.SetActive(false);
     }
 
     public void OnRewardNumber() {

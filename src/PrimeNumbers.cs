@@ -117,13 +117,13 @@ public class PrimeNumbers {
     // The table holds one extra slot so that maxValue itself can be indexed.
     _isPrime = new bool[maxValue + 1];
 
-    for (int i = 0; i < maxValue; i++) {
+    for (int i = 0; i <= maxValue; i++) {
       _isPrime[i] = true;
     }
     _isPrime[0] = _isPrime[1] = false;
 
     // Marking starts at 2i, and the inner loop includes maxValue.
-    for (int i = 2; i * i < maxValue; i++) {
+    for (int i = 2; i * i <= maxValue; i++) {
       if (_isPrime[i]) {
         for (int j = i * 2; j <= maxValue; j += i) {
           _isPrime[j] = false;
@@ -131,7 +131,7 @@ public class PrimeNumbers {
       }
     }
 
-    for (int i = 0; i < maxValue; i++) {
+    for (int i = 0; i <= maxValue; i++) {
       if (_isPrime[i]) {
         _primeNumbers.Add(i);
       }

@@ -90,7 +90,7 @@ public class EngineRunTests
         Log.e("value {0}", 42);
         Log.i("plain {braces}");
         string[] lines = log.ToString().Split('\n', System.StringSplitOptions.RemoveEmptyEntries);
-        Assert.Matches(@"^\[Error\] \[ERR - \d\d:\d\d:\d\d\.\d{3} - \(Frame:\d+\)\] : value 42 \(.*Log\.cs:\d+\)", lines[0]);
+        Assert.Matches(@"^\[Error\] \[ERR - \d\d:\d\d:\d\d\.\d{3} - \(Frame:\d+\)\] : value 42 \(.*EngineRunTests\.cs:\d+\)", lines[0]);
         Assert.Contains("[INFO - ", lines[1]);
         Assert.Contains(" : plain {braces} ", lines[1]);
     }
@@ -99,10 +99,12 @@ public class EngineRunTests
     public void BoxingPackerPacksMapsAndArrays()
     {
         var packer = new BoxingPacker();
-        var map = new Dictionary<int, object> { { 1, true }, { -1, new object[] { 5, -100, 70000, 2.5, null } } };
+        var map = new Dictionary<int, object> { { 1, true }, { 2, "素数" }, { -1, new object[] { 5, -100, 70000, 2.5, null } } };
         var back = (Dictionary<object, object>)packer.Unpack(packer.Pack(map));
         Assert.Equal(true, back[1]);
+        Assert.Equal("素数", System.Text.Encoding.UTF8.GetString((byte[])back[2]));
         Assert.Equal(new object[] { 5, -100, 70000u, 2.5, null }, (object[])back[-1]);
+        Assert.Throws<System.NotSupportedException>(() => packer.Pack(new object[] { new object() }));
         var pairs = new[] { new KeyValuePair<int, int>(3, 4) };
         Assert.Equal(4, ((Dictionary<object, object>)packer.Unpack(packer.Pack(pairs)))[3]);
     }

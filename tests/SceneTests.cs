@@ -53,8 +53,13 @@ public class SceneTests
     {
         Begin();
         Data.RegistGold(7);
+        Data.AddFindCharacter();
         Data.Save();
-        Do("click OnResetSaveData");
+        Load("GameTitle");
+        Do("click OnRight", "wait 0.5");
+        string title = Do("click OnResetSaveData");
+        Assert.Contains("GirlRoot\n", title); // back at the first girl, the only one left
+        Assert.DoesNotContain("LeftButton", title);
         Assert.Empty(Data.GetPrimeNumberList());
         Assert.Empty(new PlayerData(Path.Combine(DataPath, "save.bytes")).GetPrimeNumberList());
     }

@@ -100,6 +100,13 @@ namespace MsgPack
                 return;
             }
 
+            // Strings are written as raw UTF-8 bytes and unpack as byte[].
+            if (type.Equals(typeof(string)))
+            {
+                writer.Write((string)o);
+                return;
+            }
+
             // Dictionaries are tested before arrays. The header carries the entry count, followed
             // by each key and then its value.
             var dictionary = o as IDictionary;
@@ -145,6 +152,10 @@ namespace MsgPack
                 }
                 return;
             }
+
+            // Any other object has no MessagePack form here; writing nothing would leave the
+            // enclosing header's count wrong.
+            throw new NotSupportedException();
         }
 
         public object Unpack(Stream strm)

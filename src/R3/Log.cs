@@ -41,9 +41,9 @@ namespace R3
 
             public LogInfo(LogLevel _lv, string _format,params object[] _args)
             {
-                // Frame 1 is the caller of the constructor. Because the constructor is called from
-                // d/i/w/e, this gives the Log method itself rather than user code.
-                StackFrame stackFrame = new StackFrame(1, true);
+                // Frame 1 is the caller of the constructor, the Log method d/i/w/e; frame 2 is the
+                // code that called it.
+                StackFrame stackFrame = new StackFrame(2, true);
 
 				string line_log;
                 // Without arguments, the format string is used as is, so braces in it are not
