@@ -208,7 +208,7 @@ public class PlayerData {
     }
 
     // The last-game list is per session and never saved.
-    _lastGaemPrimeNumbers.Clear();
+    _lastGamePrimeNumbers.Clear();
   }
 
   public void Reset() {
@@ -322,17 +322,17 @@ public class PlayerData {
     _saveData.playCountAfterLastReward = 0;
   }
 
-  private List<int> _lastGaemPrimeNumbers = new List<int>();
+  private List<int> _lastGamePrimeNumbers = new List<int>();
 
   public void ResetLastGamePrimeNumbers() {
-    _lastGaemPrimeNumbers.Clear();
+    _lastGamePrimeNumbers.Clear();
   }
 
   /// <summary>
   /// Returns the live list, not a copy.
   /// </summary>
   public List<int> GetLastGamePrimeNumbers() {
-    return _lastGaemPrimeNumbers;
+    return _lastGamePrimeNumbers;
   }
 
   public List<int> GetPrimeNumberList() {
@@ -399,7 +399,7 @@ public class PlayerData {
     return false;
   }
 
-  public void RegistSilber(int val) {
+  public void RegistSilver(int val) {
     PrimeNumberObj obj;
     if (!_saveData.primeNumberTable.TryGetValue(val, out obj)) {
       obj = new PrimeNumberObj(val);
@@ -447,7 +447,7 @@ public class PlayerData {
     obj.successCount++;
     // Numbers that already have gold are left out of the last-game list.
     if (!obj.goldTrophy) {
-      _lastGaemPrimeNumbers.Add(val);
+      _lastGamePrimeNumbers.Add(val);
     }
   }
 

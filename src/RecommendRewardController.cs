@@ -39,8 +39,8 @@ public class RecommendRewardController : MonoBehaviour
 
         Transform girlInstance = (Transform)Instantiate(prefabGirl, _girlStandPos);
         _girlController = girlInstance.GetComponent<GirlBaseController>();
-        Transform gilrModelInstance = (Transform)Instantiate(prefabGirlModel);
-        _girlModelController = gilrModelInstance.GetComponent<GirlModelController>();
+        Transform girlModelInstance = (Transform)Instantiate(prefabGirlModel);
+        _girlModelController = girlModelInstance.GetComponent<GirlModelController>();
         int loveLevel = gameCommon.playerData.GetLoveLevel(gameCommon.GetGirlIndex());
         _girlModelController.SetLoveLvFace(loveLevel);
     }

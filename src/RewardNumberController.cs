@@ -62,8 +62,8 @@ public class RewardNumberController : MonoBehaviour
 
         Transform girlInstance = (Transform)Instantiate(prefabGirl, _girlStandPos);
         _girlController = girlInstance.GetComponent<GirlBaseController>();
-        Transform gilrModelInstance = (Transform)Instantiate(prefabGirlModel);
-        _girlModelController = gilrModelInstance.GetComponent<GirlModelController>();
+        Transform girlModelInstance = (Transform)Instantiate(prefabGirlModel);
+        _girlModelController = girlModelInstance.GetComponent<GirlModelController>();
         int loveLevel = gameCommon.playerData.GetLoveLevel(gameCommon.GetGirlIndex());
         _girlModelController.SetLoveLvFace(loveLevel);
     }
@@ -133,7 +133,7 @@ public class RewardNumberController : MonoBehaviour
         if (_lotteryNumber >= 0)
         {
             number = _lotteryNumber.ToString();
-            gameCommon.playerData.RegistSilber(_lotteryNumber);
+            gameCommon.playerData.RegistSilver(_lotteryNumber);
             gameCommon.playerData.Save();
 
             audioSource.clip = _audioJingleSilver;

@@ -26,7 +26,7 @@ public class PlayerDataTests
         data.AddCorrectCount(0);
         data.RegistQuestion(7);
         data.RegistPrimeNumber(7);
-        data.RegistSilber(11);
+        data.RegistSilver(11);
         data.RegistGold(13);
         DateTime lastPlay = Love(data, 0).lastPlayTime;
         data.Save();
@@ -110,7 +110,7 @@ public class PlayerDataTests
         data.RegistGold(5);
         data.RegistPrimeNumber(5);
         data.RegistPrimeNumber(7);
-        data.RegistSilber(11);
+        data.RegistSilver(11);
         Assert.Equal(new[] { 5, 7, 11 }, data.GetPrimeNumberList()); // 3 was only asked
         Assert.Equal(new[] { 7 }, data.GetLastGamePrimeNumbers());   // gold 5 is left out
         Assert.Equal(11, data.GetMaxSearchPrimeNumber());
@@ -124,13 +124,13 @@ public class PlayerDataTests
     {
         var primes = new PrimeNumbers(10);
         var data = new PlayerData(TempFile());
-        data.RegistSilber(3);
+        data.RegistSilver(3);
         for (int i = 0; i < 20; i++) Assert.Equal(2, primes.DrawLots(data, true));
         Assert.Contains(primes.DrawLots(data, false), new[] { 2, 3 });
-        data.RegistSilber(2);
+        data.RegistSilver(2);
         Assert.Equal(5, primes.DrawLots(data, true));
-        data.RegistSilber(5);
-        data.RegistSilber(7);
+        data.RegistSilver(5);
+        data.RegistSilver(7);
         Assert.Equal(-1, primes.DrawLots(data, true));
     }
 }

@@ -89,7 +89,7 @@ public class SceneTests
     {
         Begin();
         for (int i = 0; i < 10; i++) Data.AddPlayCount(0);
-        foreach (int p in new[] { 2, 3, 5 }) Data.RegistSilber(p);
+        foreach (int p in new[] { 2, 3, 5 }) Data.RegistSilver(p);
         Do("click OnArcade", "click OnGameStart");
         Assert.Equal(2, Data.GetFindCharacterNum());
         Assert.Equal(1, Common.GetGirlIndex());
