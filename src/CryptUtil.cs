@@ -66,8 +66,8 @@ public class CryptUtil {
       byte[] key = Encoding.UTF8.GetBytes(encryptKey);
       byte[] vector = Encoding.UTF8.GetBytes(iv);
       using (ICryptoTransform xfrm = encryptor.CreateDecryptor(key, vector)) {
-        using (MemoryStream outputStream = new MemoryStream(src)) {
-          using (CryptoStream cryptStream = new CryptoStream(outputStream, xfrm, CryptoStreamMode.Read)) {
+        using (MemoryStream inputStream = new MemoryStream(src)) {
+          using (CryptoStream cryptStream = new CryptoStream(inputStream, xfrm, CryptoStreamMode.Read)) {
             int total = 0, read;
             while ((read = cryptStream.Read(dst, total, dst.Length - total)) > 0) {
               total += read;

@@ -178,11 +178,11 @@ public class GameResultController : MonoBehaviour {
 
     public void OnResultEnd()
     {
-        int totalPlayData        = gameCommon.playerData.GetTotalPlayCount();
+        int totalPlayCount       = gameCommon.playerData.GetTotalPlayCount();
         int playCountAfterReward = gameCommon.playerData.GetPlayCountAfterLastReward();
         // Offered after the 1st, 3rd and 5th play, always once 12 plays have passed since the last
         // reward, and from 3 plays on with a 10% chance each time.
-        bool recommendReward = totalPlayData == 1 || totalPlayData == 3 || totalPlayData == 5
+        bool recommendReward = totalPlayCount == 1 || totalPlayCount == 3 || totalPlayCount == 5
             || playCountAfterReward >= 12 || ( playCountAfterReward >= 3 && Random.value <= 0.1f )
         ;
         if( recommendReward )

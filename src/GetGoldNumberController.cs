@@ -60,11 +60,11 @@ public class GetGoldNumberController : MonoBehaviour {
     void Start() {
         _bgController.Set( gameCommon.GetBgIndex() );
 
-        List<int> partList = gameCommon.playerData.GetLastGamePrimeNumbers();
+        List<int> lastGamePrimeNumbers = gameCommon.playerData.GetLastGamePrimeNumbers();
         int val = -1;
         // Prefers a number from the last game; a draw is used only when that game left none.
-        if ( partList.Count > 0) {
-            val = partList[Random.Range(0, partList.Count)];
+        if ( lastGamePrimeNumbers.Count > 0) {
+            val = lastGamePrimeNumbers[Random.Range(0, lastGamePrimeNumbers.Count)];
         } else {
             val = gameCommon.primeNumbers.DrawLots( gameCommon.playerData, false );
         }
