@@ -66,7 +66,7 @@ public class ListItemController : MonoBehaviour
             }
             else
             {
-                _correctRatioText.text = (((float)correctNumber * 100.0f) / (float)findNumber).ToString("F1") + "%";
+                _correctRatioText.text = (correctNumber * 100.0f / findNumber).ToString("F1") + "%";
             }
         }
 

@@ -37,9 +37,9 @@ public class RecommendRewardController : MonoBehaviour
         Transform prefabGirl = girlData._prefab;
         Transform prefabGirlModel = girlData._prefabGirlModel;
 
-        Transform girlInstance = (Transform)Instantiate(prefabGirl, _girlStandPos);
+        Transform girlInstance = Instantiate(prefabGirl, _girlStandPos);
         _girlController = girlInstance.GetComponent<GirlBaseController>();
-        Transform girlModelInstance = (Transform)Instantiate(prefabGirlModel);
+        Transform girlModelInstance = Instantiate(prefabGirlModel);
         _girlModelController = girlModelInstance.GetComponent<GirlModelController>();
         int loveLevel = gameCommon.playerData.GetLoveLevel(gameCommon.GetGirlIndex());
         _girlModelController.SetLoveLvFace(loveLevel);
