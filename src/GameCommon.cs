@@ -490,8 +490,7 @@ public class PlayerData {
       byte[] ddst;
       _crypt.DecryptAes(src_bin, iv, out ddst);
       // The decrypted buffer can end in padding zeros after the packed data.
-      SaveData obj = Packer.Unpack<SaveData>(ddst);
-      return obj;
+      return Packer.Unpack<SaveData>(ddst);
     }
     catch (Exception) {
       return null;

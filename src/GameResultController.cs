@@ -58,7 +58,6 @@ public class GameResultController : MonoBehaviour {
     void Start()
     {
         // 女の子のモデル作成
-        int index = gameCommon.GetGirlIndex();
         GirlsDefine.GirlData girlData = _girlsDefine.Find( gameCommon.GetGirlIndex() );
         
         Transform prefabGirl = girlData._prefab;

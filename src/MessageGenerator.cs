@@ -181,8 +181,7 @@ public class MessageGenerator {
         index = Random.Range(0, wordList2.Count);
         string text2 = wordList2[index];
 
-        string text3 = text1.Replace("%like%", text2);
-        return text3;
+        return text1.Replace("%like%", text2);
     }
 
     public string MakeGoldPrimeNumberMessage(string lotteryNumberString) {

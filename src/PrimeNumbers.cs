@@ -206,8 +206,7 @@ public class PrimeNumbers {
     if(remain != 1) {
       primes.Add(remain);
     }
-    int[] ret = primes.ToArray();
-    return ret;
+    return primes.ToArray();
   }
 
   public static string GetPrimeFactorsString(int n) {
@@ -216,8 +215,7 @@ public class PrimeNumbers {
     for (int i = 0; i < primes.Length; i++) {
       strList.Add(string.Format("{0}", primes[i]));
     }
-    string str = string.Join("×", strList.ToArray());
-    return str;
+    return string.Join("×", strList.ToArray());
   }
 
   public static void CarmichaelTest() {

@@ -32,7 +32,6 @@ public class RecommendRewardController : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        int girlIndex = gameCommon.GetGirlIndex();
         GirlsDefine.GirlData girlData = _girlsDefine.Find(gameCommon.GetGirlIndex());
         Transform prefabGirl = girlData._prefab;
         Transform prefabGirlModel = girlData._prefabGirlModel;

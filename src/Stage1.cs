@@ -38,8 +38,6 @@ public class Stage1 : IStage {
 
     public int Get( PrimeNumbers prime, MessageGenerator msgGen ) {
         int no = MyUtil.GetRandomIndex( _weights );
-        int ret = _table[no]( prime, msgGen );
-
-        return ret;
+        return _table[no]( prime, msgGen );
     }
 }

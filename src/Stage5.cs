@@ -40,8 +40,6 @@ public class Stage5 : IStage {
 
     public int Get( PrimeNumbers prime, MessageGenerator msgGen ) {
         int no = MyUtil.GetRandomIndex(_weights);
-        int ret = _table[no]( prime, msgGen );
-
-        return ret;
+        return _table[no]( prime, msgGen );
     }
 }
