@@ -137,11 +137,11 @@ public class GameTitleController : MonoBehaviour {
         Analytics.CustomEvent( EVENT_NAME, dic );
 
 
-        // The return value of the play count drives the play time span.
-        int cnt = gameCommon.playerData.AddPlayCount( _charId );
+        // AddPlayCount returns the hours since her last play, kept as the play time span.
+        int hours = gameCommon.playerData.AddPlayCount( _charId );
         gameCommon.playerData.AddPlayCountAfterLastReward();
 
-        gameCommon.SetPlayTimeSpan(cnt);
+        gameCommon.SetPlayTimeSpan(hours);
 
         fsm.SendEvent("GOTO_NEXT");
     }
